@@ -1,4 +1,3 @@
-using LOTR_The_battles;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -71,6 +70,7 @@ namespace LOTR_The_battles.Tests
         public void ShiftDoublesTheSpeedAndPushesATouchedUruk()
         {
             game.Set("urukhai", 0, "Position", start);
+            // WT 2, as after its first hit: the uruk no longer jumps back onto the player.
             game.Set("urukhai", 0, "WT", 2);
             game.Hold(Keys.LeftShift);
             game.Frames(1);
