@@ -224,7 +224,7 @@ namespace LOTR_The_battles
 
             for (int i = 0; i < Constants.NumTroll; ++i)
             {
-                trol[i].Model = Content.Load<Model>(@"soldierb");
+                trol[i].Model = Content.Load<Model>(@"Models\soldierb");
                 trol[i].Transforms = Bluelight(trol[i].Model);
             }
             terrain = Content.Load<Model>(@"Maps\BlackGate");
@@ -314,8 +314,10 @@ namespace LOTR_The_battles
                     player.Position.Z -= 50;
                     urukhai[i].Position.Z += 10;
                     urukhai[i].WT = 2;
-                    urukhai[i].WT -= gameTime.ElapsedGameTime.Seconds;
                 }
+                // After a hit the uruk waits two seconds before it jumps onto the player or hits a
+                // soldier again.
+                urukhai[i].WT = Math.Max(0f, urukhai[i].WT - (float)gameTime.ElapsedGameTime.TotalSeconds);
                 if (player.Health <= 0) player.Dead = true;
 
                 // This loop and the troll loop are nested in the uruk loop, so they run NumSolB
@@ -378,8 +380,8 @@ namespace LOTR_The_battles
                 {
                     urukhai[j].Position.Z -= 10;
                 };
-                if (urukhai[j].Position.Z == -5000) urukhai[j].Move = false;
-                if (urukhai[j].Position.Z == 5000) urukhai[j].Move = true;
+                if (urukhai[j].Position.Z <= -5000) urukhai[j].Move = false;
+                if (urukhai[j].Position.Z >= 5000) urukhai[j].Move = true;
 
                 if (urukhai[j].Move == false)
                 {
@@ -394,14 +396,14 @@ namespace LOTR_The_battles
                 {
                     trol[j].Position.Z -= 10;
                 }
-                if (trol[j].Position.Z == -5000) trol[j].Move = false;
+                if (trol[j].Position.Z <= -5000) trol[j].Move = false;
 
                 if (trol[j].Move == false)
                 {
                     trol[j].Position.Z += 10;
                 }
 
-                if (trol[j].Position.Z == 5000) trol[j].Move = true;
+                if (trol[j].Position.Z >= 5000) trol[j].Move = true;
 
 
             }

@@ -20,7 +20,7 @@ namespace LOTR_The_battles
         public Matrix[] Transforms;
         public Vector3 Position;
         public int Health;
-        public int WT;
+        public float WT;
         public bool Attack;
         public bool Defense;
         public bool Sturm;

@@ -1,3 +1,4 @@
+using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -70,8 +71,8 @@ namespace LOTR_The_battles.Tests
         public void ShiftDoublesTheSpeedAndPushesATouchedUruk()
         {
             game.Set("urukhai", 0, "Position", start);
-            // WT 2, as after its first hit: the uruk no longer jumps back onto the player.
-            game.Set("urukhai", 0, "WT", 2);
+            // WT 2, as after its first hit: for two seconds the uruk does not jump back onto the player.
+            game.Set("urukhai", 0, "WT", 2f);
             game.Hold(Keys.LeftShift);
             game.Frames(1);
             Assert.Equal(start.X + 50, game.Get<Vector3>("urukhai", 0, "Position").X);
@@ -101,6 +102,18 @@ namespace LOTR_The_battles.Tests
             Assert.Equal(950, game.Get<int>("player", 0, "Health"));
             Assert.Equal(start.Z - 50, game.Get<Vector3>("player", 0, "Position").Z);
             Assert.False(game.Get<bool>("player", 0, "Dead"));
+
+            // After two and a half seconds out of sight (five frames half a second apart), the
+            // uruk's wait after its hit is over and it jumps on the player again.
+            game.Set("urukhai", 0, "Position", start + new Vector3(0, 0, 3000));
+            for (int i = 0; i < 5; i++)
+            {
+                Thread.Sleep(500);
+                game.Frames(1);
+            }
+            game.Set("urukhai", 0, "Position", start + new Vector3(0, 0, 500));
+            game.Frames(1);
+            Assert.Equal(start.Z - 60, game.Get<Vector3>("urukhai", 0, "Position").Z);
 
             Restart();
             game.Set("player", 0, "Health", 50);
