@@ -389,8 +389,7 @@ namespace LOTR_The_battles
                 }
             }
 
-            // The bound of 3 assumes NumTroll is 3.
-            for (int j = 0; j < 3; j++)
+            for (int j = 0; j < Constants.NumTroll; j++)
             {
                 if (trol[j].Move == true)
                 {
