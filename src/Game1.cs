@@ -64,7 +64,7 @@ namespace LOTR_The_battles
         
         private void Level()
         {
-            ground.Position = new Vector3(-0, -200, 0);
+            ground.Position = new Vector3(0, -200, 0);
 
             player.Position = Mission.startpos;
             player.Health = 1000;
@@ -379,7 +379,7 @@ namespace LOTR_The_battles
                 if (urukhai[j].Move == true)
                 {
                     urukhai[j].Position.Z -= 10;
-                };
+                }
                 if (urukhai[j].Position.Z <= -5000) urukhai[j].Move = false;
                 if (urukhai[j].Position.Z >= 5000) urukhai[j].Move = true;
 
@@ -416,7 +416,6 @@ namespace LOTR_The_battles
             GraphicsDevice.Clear(Color.CornflowerBlue);
 
             Matrix playerTranslation = Matrix.CreateTranslation(player.Position);
-            Matrix groundTranslation = Matrix.CreateTranslation(ground.Position);
 
             // Dead units are skipped when drawing but still pass through Update.
             if (player.Dead == false)  Render(player.Model, playerTranslation, player.Transforms);
